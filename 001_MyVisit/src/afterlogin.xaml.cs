@@ -1,0 +1,80 @@
+using System;
+using System.Linq;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using MyVisit;
+using MySql.Data.MySqlClient;
+
+namespace MyVisit
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class afterlogin : ContentPage
+    {
+        public afterlogin()
+        {
+            InitializeComponent();
+            getcides();
+        }
+
+        private void cmdwhatjob_Clicked(object sender, EventArgs e)
+        {
+            Navigation.PushAsync(new whattodo());
+        }
+
+        private void cmdgotobar_Clicked(object sender, EventArgs e)
+        {
+            Navigation.PushAsync(new basicbar());
+        }
+
+        /// <summary>
+        /// Fills the three Class1 lists from the cide table by kind: "m" rows go to cidemlA, "k" to
+        /// cidekgA, "q" to cideqnA. Other kinds are skipped. Nothing clears the lists first, so
+        /// building this page again appends a second copy.
+        /// </summary>
+        public async void getcides()
+        {
+            // The connection is opened outside the try, so a failure to open is not caught by the
+            // alert below.
+            if (Publ.mycon.State == System.Data.ConnectionState.Closed)
+            {
+                Publ.mycon.Open();
+            }
+            // Each list gets an empty entry ahead of the database names, so the entry is there
+            // even when the query fails or returns no rows.
+            Class1.cidemlA.Add("");
+            Class1.cidekgA.Add("");
+            Class1.cideqnA.Add("");
+            try
+            {                
+                MySqlCommand mys = new MySqlCommand("Select * from cide", Publ.mycon);
+                MySqlDataReader Datacide = mys.ExecuteReader();
+                if (Datacide.HasRows == true)
+                {
+                    while (Datacide.Read())
+                    {
+                        if (Datacide["kind"].ToString().Trim() == "m")
+                        {
+                            Class1.cidemlA.Add(Datacide["thename"].ToString().Trim());
+                        }
+                        if (Datacide["kind"].ToString().Trim() == "k")
+                        {
+                            Class1.cidekgA.Add(Datacide["thename"].ToString().Trim());
+                        }
+                        if (Datacide["kind"].ToString().Trim() == "q")
+                        {
+                            Class1.cideqnA.Add(Datacide["thename"].ToString().Trim());
+                        }
+
+
+                    }
+                }
+                // The reader is only closed when no exception occurs.
+                Datacide.Close();
+            }
+            catch (Exception eer)
+            {
+                await DisplayAlert("Attension", eer.Message, "Ok");
+            }
+        }
+    }
+}

@@ -1,0 +1,204 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
+using MySqlConnector;
+using Plugin.Geolocator;
+using Plugin.Geolocator.Abstractions;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using ZXing.Mobile;
+using ZXing.Net.Mobile.Forms;
+using ZXingScannerPage = ZXing.Net.Mobile.Forms.ZXingScannerPage;
+
+namespace MyVisit
+{
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class thefirst : ContentPage
+	{
+		public thefirst()
+		{
+			InitializeComponent();
+			lbluser.Text = "Hello : "+Publ.tusr;
+		}
+
+		/// <summary>
+		/// Returning true swallows the hardware back button so this home page cannot be left that
+		/// way.
+		/// </summary>
+		protected override bool OnBackButtonPressed()
+		{
+			return true;
+		}
+		private void Cregit_Clicked(object sender, EventArgs e)
+		{
+			nav(1);
+		}
+
+		private void Crepo_Clicked(object sender, EventArgs e)
+		{
+			nav(2);
+		}
+		private void Coption_Clicked(object sender, EventArgs e)
+		{
+			nav(3);
+		}
+
+		private async void nav(int xpage)
+		{
+			if (xpage == 1)
+			{
+				await Navigation.PushAsync(new thereport());
+			}
+			if (xpage == 2)
+			{
+				await Navigation.PushAsync(new empreports());
+			}
+			if (xpage==3)
+			{
+				await Navigation.PushAsync(new thethird());
+			}
+			if (xpage == 4)
+			{
+				await Navigation.PushAsync(new myreports());
+			}
+
+
+
+		}
+		private async void Cexit_Clicked(object sender, EventArgs e)
+		{
+
+			// Exit asks for confirmation only while unsaved visits remain queued in Class1.hiba.
+			if (Class1.hiba.Count > 0)
+			{
+				if (
+				await DisplayAlert(
+					   "Attention", "Stations Not saved yet Are you sure want to exit .....?", "Yes", "No")==false)
+						return;
+			}
+			System.Environment.Exit(0);
+		}
+
+		private void cbar_Clicked(object sender, EventArgs e)
+		{
+			catcher();
+		}
+		public async void catcher()
+		{
+			string[] splt;
+			string tmpbar = "";
+			string tmpresault = "";
+			
+			var scan = new ZXingScannerPage();
+			await Navigation.PushAsync(scan);
+			scan.OnScanResult += (resault) =>
+			{
+				Device.BeginInvokeOnMainThread(async () =>
+				{
+
+
+					// The scanner page is popped before the result is handled so alerts appear
+					// over this page.
+					await Navigation.PopAsync();
+					tmpresault = resault.ToString();
+					splt = tmpresault.ToString().Split('#');
+					if (splt.Length < 2)
+					{
+						await DisplayAlert("Caution", "Not Supported Barcode !", "Ok");
+						return;
+					}
+					else
+					{
+						if(splt.Length==2)
+						{
+							await DisplayAlert("Caution", "Not Supported Barcode !", "Ok");
+							return;
+						}
+					}
+					tmpbar = tmpresault;
+					// The third '#'-separated field is read as the branch id; int.Parse throws if
+					// it is not an integer, since the length checks above only ensure at least
+					// three fields.
+					Publ.branchid = int.Parse(splt[2]);
+					for (int gk = 0; gk < Class1.hiba.Count; gk++)
+					{
+						// The duplicate check compares quoted, escaped forms on both sides, so a
+						// station already queued in this session is rejected before any GPS or
+						// bait prompt.
+						if (Class1.hiba[gk].thebar.Trim() == Quote(tmpbar.Trim()))
+						{
+							await DisplayAlert("caution", "This station already checked ....!", "Ok");
+							return;
+						}
+					}
+					try
+					{
+						// Reset to "0" first so a failed or timed-out fix leaves zeros rather than
+						// the previous station's position.
+						Publ.lati = "0";
+						Publ.longi = "0";
+						await Getlatlong();
+					}
+					catch(ArgumentException ex)
+					{
+						// Only ArgumentException is caught here; any other failure from Getlatlong
+						// escapes the handler.
+						await DisplayAlert("warning", "GPRS ERROR"+Environment.NewLine+ex.Message, "Ok");
+					}
+					bool yesnot=await DisplayAlert("", "Did You Change The BAIT...?", "Yes", "No");
+					string baitstatus = "'Old'";
+					if (yesnot)
+					{
+						baitstatus = "'New'";
+					}
+					DateTime wh = Publ.getserverdate();
+					string mydate = wh.ToString("yyyy-MM-dd");
+					string Mytime = wh.ToString("hh:mm:ss tt");
+
+					// Every text field is stored already wrapped in single quotes, ready to drop
+					// into SQL; branchid and gk go in unquoted as numbers.
+					Class1.hiba.Add(new HIBA
+					{
+						thebar = Quote(tmpbar),
+						branchid = Publ.branchid.ToString(),
+						gk = Publ.GK.ToString(),
+						lati = "'" + Publ.lati + "'",
+						longi = "'" + Publ.longi + "'",
+						thedate = "'" + mydate + "'",
+						thetime = "'" + wh.ToString() + "'",
+						theuser = Quote(Publ.tusr),
+						bait= baitstatus
+					});
+				});
+			};
+
+
+
+		}
+		private static string Quote(string value)
+		{
+			return "'" + MySqlHelper.EscapeString(value ?? "") + "'";
+		}
+
+		private async Task Getlatlong()
+		{
+			var locator = CrossGeolocator.Current;
+			locator.DesiredAccuracy = 10;
+			// Waits at most five seconds for a fix, asking for 10 m accuracy.
+			var position = await locator.GetPositionAsync(TimeSpan.FromSeconds(5), null, false);
+			Publ.lati = position.Latitude.ToString();
+			Publ.longi = position.Longitude.ToString();
+		}
+
+		private void lstjob_Clicked(object sender, EventArgs e)
+		{
+			Navigation.PushAsync(new whattodo());
+		}
+
+		private void ccusrepo_Clicked(object sender, EventArgs e)
+		{
+			nav(4);
+		}
+	}
+}
