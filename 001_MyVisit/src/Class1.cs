@@ -33,6 +33,13 @@ namespace MyVisit
         public string thetime { get; set; }
 
     }
+    public class TeamJob
+    {
+        public string thebranchname { get; set; }
+        public string theproperty { get; set; }
+        public string lati { get; set; }
+        public string longi { get; set; }
+    }
     /// <summary>
     /// sereen, ramisereen and donee are kept as the names stand.
     /// </summary>

@@ -58,7 +58,7 @@ namespace MyVisit
             return DateTime.Parse(dr1["dater"].ToString().Trim());
         }
 
-        public static string conn = "Server=db.example;Database=visit_db;UID=app_user;password=YOUR_DB_PASSWORD;sslmode=none;AllowUserVariables=True;";
+        public static string conn = Environment.GetEnvironmentVariable("MYVISIT_DB") ?? "Server=db.example;Database=visit_db;UID=app_user;password=YOUR_DB_PASSWORD;sslmode=none;AllowUserVariables=True;";
         public static MySql.Data.MySqlClient.MySqlConnection mycon = new MySql.Data.MySqlClient.MySqlConnection(conn);
         public static List<string> TheAriaTreated = new List<string>();
         public static List<string> ThePurposeOfTreatment = new List<string>();

@@ -45,10 +45,15 @@ namespace MyVisit
                         await DisplayAlert("Caution", "Not Supported Barcode !", "Ok");
                         return;
                     }
-                    // Only the text after the first '#' is read as the branch id; int.Parse throws
-                    // on a non-numeric part, so a barcode like "X#abc" fails here rather than
-                    // showing the alert.
-                    Publ.branchid = int.Parse(id[1]);
+                    // Only the text after the first '#' is read as the branch id; a non-numeric
+                    // part gets the same alert as a code without '#'.
+                    int branch;
+                    if (!Int32.TryParse(id[1], out branch))
+                    {
+                        await DisplayAlert("Caution", "Not Supported Barcode !", "Ok");
+                        return;
+                    }
+                    Publ.branchid = branch;
                     Publ.branchname = "";
                     // If no entry in LBranchId matches, branchname stays empty and thecusid and
                     // branchproperty keep the values from the previous visit.
@@ -125,8 +130,7 @@ namespace MyVisit
             int n = Publ.LBranchName.Count;
             for (int i = 0; i < n; i = i + 1)
             {
-                // Every matching entry inserts its own gen row and calls gotonext again, so
-                // duplicate LPropert values log more than one visit.
+                // The first matching entry starts the visit, as in mbar_Clicked.
                 if (Publ.LPropert[i].ToString().Trim() == cmbcus.SelectedItem.ToString().Trim())
                 {
                     Publ.thecusid = Publ.CustomerID[i];
@@ -144,6 +148,7 @@ namespace MyVisit
                     Publ.GK = int.Parse(comgen.ExecuteScalar().ToString());
 
                     gotonext();
+                    break;
                 }
             }
             return;

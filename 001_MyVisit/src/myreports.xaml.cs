@@ -35,7 +35,7 @@ namespace MyVisit
             {
                 Publ.ramiwafai.Add(new evrilix()
                 {
-                    lorvafen = myred["bid"].ToString(),
+                    sereen = myred["bid"].ToString(),
                     ramisereen = int.Parse(myred["kg"].ToString()),
                     donee = int.Parse(myred["done"].ToString())
 

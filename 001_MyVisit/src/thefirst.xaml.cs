@@ -56,7 +56,7 @@ namespace MyVisit
 			}
 			if (xpage==3)
 			{
-				await Navigation.PushAsync(new thethird());
+				await Navigation.PushAsync(new emppass());
 			}
 			if (xpage == 4)
 			{
@@ -117,10 +117,14 @@ namespace MyVisit
 						}
 					}
 					tmpbar = tmpresault;
-					// The third '#'-separated field is read as the branch id; int.Parse throws if
-					// it is not an integer, since the length checks above only ensure at least
-					// three fields.
-					Publ.branchid = int.Parse(splt[2]);
+					// The third '#'-separated field is read as the branch id; it must be an integer.
+					int branch;
+					if (!Int32.TryParse(splt[2], out branch))
+					{
+						await DisplayAlert("Caution", "Not Supported Barcode !", "Ok");
+						return;
+					}
+					Publ.branchid = branch;
 					for (int gk = 0; gk < Class1.hiba.Count; gk++)
 					{
 						// The duplicate check compares quoted, escaped forms on both sides, so a
@@ -166,7 +170,7 @@ namespace MyVisit
 						lati = "'" + Publ.lati + "'",
 						longi = "'" + Publ.longi + "'",
 						thedate = "'" + mydate + "'",
-						thetime = "'" + wh.ToString() + "'",
+						thetime = "'" + Mytime + "'",
 						theuser = Quote(Publ.tusr),
 						bait= baitstatus
 					});
