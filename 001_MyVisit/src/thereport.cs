@@ -31,6 +31,7 @@ namespace MyVisit
         {
             if (e.SelectedItem == null) return;
             ((Repodet1)e.SelectedItem).chk = !((Repodet1)e.SelectedItem).chk;
+            lst.SelectedItem = null;
             lst.ItemsSource = null;
             lst.ItemsSource = Publ.repodet1a;
         }
@@ -39,6 +40,7 @@ namespace MyVisit
         {
             if (e.SelectedItem == null) return;
             ((Repodet2)e.SelectedItem).chk = !((Repodet2)e.SelectedItem).chk;
+            lst2.SelectedItem = null;
             lst2.ItemsSource = null;
             lst2.ItemsSource = Publ.repodet2a;
         }
