@@ -78,20 +78,15 @@ namespace Android.App
         /// <summary>Runs what the app posts until no handler is left waiting, or one waits for a dialog; then prints the page.</summary>
         void Settle()
         {
-            Action next;
-            do
+            while (true)
             {
                 foreach (Page page in Application.Current.MainPage.Navigation.NavigationStack)
                     page.IsPlatformEnabled = true;
+                if (!queue.TryTake(out Action next, operations > 0 && dialogs.Count == 0 ? 30000 : 0))
+                    break;
+                next();
             }
-            while (queue.TryTake(out next, operations > 0 && dialogs.Count == 0 ? 30000 : 0) && Run(next));
             Render();
-        }
-
-        static bool Run(Action action)
-        {
-            action();
-            return true;
         }
 
         void Render()
