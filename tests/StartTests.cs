@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Xunit;
 using static MyVisit.Tests.Phone;
 
@@ -16,6 +17,18 @@ namespace MyVisit.Tests
             Assert.Contains("alert: Attention | Wrong User Name Or Password | Ok", Last(output));
             Assert.Contains("== empbasic ==", Last(Run("type usr eve\nenter usr\ntype pass pw\nenter pass\n")));
             Assert.Contains("== afterlogin ==", Last(Run(Supervisor)));
+        }
+
+        [Fact]
+        public void ASecondLogInListsEachEntryOnceAndStillStartsTheVisit()
+        {
+            Seed();
+            string output = Run(Supervisor + "back\ntap loginer\ntap cmdgotobar\npick cmbcus 2\ntap cmdentr\ntap cregit\n");
+            Assert.Contains("picker cmbcus: Customer Name [Mall A | Mall A | Mall B] > \n", output);
+            string report = Last(output);
+            Assert.Equal(4, Regex.Matches(report, @"picker \w+: [\w ]+ \[(Routine|Low|Good|Ready)\] > \n").Count);
+            Assert.Equal(6, Regex.Matches(report, @"picker \w+: Pesticide \[ \| (Cyper|Fipro|Trap)\] > \n").Count);
+            Assert.Equal("3", Scalar("SELECT GROUP_CONCAT(branchid) FROM gen"));
         }
 
         [Fact]

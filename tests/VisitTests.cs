@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 using static MyVisit.Tests.Phone;
@@ -32,6 +33,17 @@ namespace MyVisit.Tests
             Assert.StartsWith("== thefirst ==", Last(output));
             Assert.Equal("st#7#3|3|1|1.5|2.5|Sam Super|New", Scalar("SELECT CONCAT_WS('|', thebar, branchid, gk, lati, longi, theuser, bait) FROM secbar WHERE thedate = CURDATE()"));
             Assert.Matches(@"^\d\d:\d\d:\d\d [AP]M$", (string)Scalar("SELECT thetime FROM secbar"));
+        }
+
+        [Fact]
+        public void ThefirstQueuesAndSavesMoreStationsThanTheConnectionPoolHolds()
+        {
+            Seed();
+            string scans = string.Concat(Enumerable.Range(1, 120).Select(i => "tap cbar\nscan s#" + i + "#3\nanswer Yes\n"));
+            string output = Run(Visit + scans + "tap crepo\ntap cmdsave\nanswer Ok\n");
+            Assert.Contains("alert: Success | The Opration Completed Successfuly | Ok", output);
+            Assert.StartsWith("== thefirst ==", Last(output));
+            Assert.Equal(120L, Scalar("SELECT COUNT(DISTINCT thebar) FROM secbar WHERE gk = 1 AND branchid = 3"));
         }
 
         [Fact]

@@ -62,6 +62,17 @@ namespace MyVisit
 				return;
 			}
 
+			Publ.LBranchId.Clear();
+			Publ.LBranchName.Clear();
+			Publ.LPropert.Clear();
+			Publ.CustomerID.Clear();
+			Publ.TheAriaTreated.Clear();
+			Publ.ThePurposeOfTreatment.Clear();
+			Publ.TheinfestationLevel.Clear();
+			Publ.ThePesticideUsed.Clear();
+			Publ.TheHygieneStandrd.Clear();
+			Publ.ThePreparationStatus.Clear();
+
 			RD1 = new MySqlCommand("Select * from branches Order by property", Publ.mycon).ExecuteReader();
 
 			if (RD1.HasRows)

@@ -55,7 +55,9 @@ namespace MyVisit
             dr1.Close();
             dr1 = new MySql.Data.MySqlClient.MySqlCommand("SELECT CONVERT_TZ(NOW()," + svbs + "," + mbs + ") As 'dater';", conn1).ExecuteReader();
             dr1.Read();
-            return DateTime.Parse(dr1["dater"].ToString().Trim());
+            DateTime dater = DateTime.Parse(dr1["dater"].ToString().Trim());
+            conn1.Close();
+            return dater;
         }
 
         public static string conn = Environment.GetEnvironmentVariable("MYVISIT_DB") ?? "Server=db.example;Database=visit_db;UID=app_user;password=YOUR_DB_PASSWORD;sslmode=none;AllowUserVariables=True;";

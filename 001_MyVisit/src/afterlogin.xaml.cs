@@ -28,8 +28,8 @@ namespace MyVisit
 
         /// <summary>
         /// Fills the three Class1 lists from the cide table by kind: "m" rows go to cidemlA, "k" to
-        /// cidekgA, "q" to cideqnA. Other kinds are skipped. Nothing clears the lists first, so
-        /// building this page again appends a second copy.
+        /// cidekgA, "q" to cideqnA. Other kinds are skipped. The lists are emptied first, so
+        /// building this page again fills them afresh.
         /// </summary>
         public async void getcides()
         {
@@ -39,6 +39,9 @@ namespace MyVisit
             {
                 Publ.mycon.Open();
             }
+            Class1.cidemlA.Clear();
+            Class1.cidekgA.Clear();
+            Class1.cideqnA.Clear();
             // Each list gets an empty entry ahead of the database names, so the entry is there
             // even when the query fails or returns no rows.
             Class1.cidemlA.Add("");
