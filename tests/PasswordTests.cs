@@ -23,8 +23,9 @@ namespace MyVisit.Tests
         public void EmploysignSavesTheSignatureBehindItsPassword()
         {
             Seed();
-            string output = Run(Employee + "tap cmdpass\ntap mysign\nanswer wrong\nanswer Ok\ntap mysign\nanswer sig\ndraw PadView 5,5 100,100\ntap cmdsave\nanswer ok\n");
+            string output = Run(Employee + "tap cmdpass\ntap mysign\nanswer wrong\nanswer Ok\ntap mysign\nanswer sig\ntap cmdsave\nanswer ok\ndraw PadView 5,5 100,100\ntap cmdsave\nanswer ok\n");
             Assert.Contains("alert: Warning | Wrong Signature Password ...! | Ok", output);
+            Assert.Contains("alert: warning | Signature is missing ! | ok", output);
             Assert.Contains("alert: Success | Your Signature has been saved | ok", output);
             Assert.StartsWith("== emppass ==", Last(output));
             Assert.Equal("89504E47", Scalar("SELECT HEX(LEFT(sign, 4)) FROM emploes WHERE thename = 'eve'"));

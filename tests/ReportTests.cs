@@ -27,9 +27,10 @@ namespace MyVisit.Tests
         {
             Seed("INSERT INTO reports (kg, branchid, theuser, datein, done) VALUES (5, 1, 'Sam Super', CURDATE(), 1), (6, 3, 'Sam Super', CURDATE(), 0);");
             string output = Run(Visit + "tap ccusrepo\nselect lst 0\nanswer ok\nselect lst 1\ntap signasave\nanswer ok\n" +
-                "type txnum 77\ndraw PadView 10,10 60,80 90,20\ntap signasave\nanswer ok\n");
+                "type txnum 77\ntap signasave\nanswer ok\ndraw PadView 10,10 60,80 90,20\ntap signasave\nanswer ok\n");
             Assert.Contains("alert: Caution | This Report already signed | ok", output);
             Assert.Contains("alert: warning | Client Number is missing ! | ok", output);
+            Assert.Contains("alert: warning | Signature is missing ! | ok", output);
             Assert.Contains("alert: Success | Every Thing is Good... | ok", output);
             Assert.Equal("1|1", Scalar("SELECT GROUP_CONCAT(done SEPARATOR '|') FROM reports ORDER BY kg"));
             Assert.Equal("1|Sam Super|77|89504E47", Scalar("SELECT CONCAT_WS('|', gk, theuser, clientnum, HEX(LEFT(theimage, 4))) FROM signeture"));

@@ -33,12 +33,6 @@ namespace MyVisit
         /// </summary>
         public async void getcides()
         {
-            // The connection is opened outside the try, so a failure to open is not caught by the
-            // alert below.
-            if (Publ.mycon.State == System.Data.ConnectionState.Closed)
-            {
-                Publ.mycon.Open();
-            }
             Class1.cidemlA.Clear();
             Class1.cidekgA.Clear();
             Class1.cideqnA.Clear();
@@ -49,6 +43,11 @@ namespace MyVisit
             Class1.cideqnA.Add("");
             try
             {                
+                // A failure to open the connection gets the alert below too.
+                if (Publ.mycon.State == System.Data.ConnectionState.Closed)
+                {
+                    Publ.mycon.Open();
+                }
                 MySqlCommand mys = new MySqlCommand("Select * from cide", Publ.mycon);
                 MySqlDataReader Datacide = mys.ExecuteReader();
                 if (Datacide.HasRows == true)

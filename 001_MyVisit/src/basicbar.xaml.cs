@@ -26,6 +26,8 @@ namespace MyVisit
             // the scanner page is showing.
             scan.OnScanResult += resault =>
             {
+                // Stops the camera at its first result, so one code starts one visit.
+                scan.IsScanning = false;
                 // The scan result is raised off the UI thread; popping the page and showing
                 // dialogs must run on the main thread.
                 Device.BeginInvokeOnMainThread(async () =>
@@ -46,17 +48,16 @@ namespace MyVisit
                         return;
                     }
                     // Only the text after the first '#' is read as the branch id; a non-numeric
-                    // part gets the same alert as a code without '#'.
+                    // part, or the id of no known branch, gets the same alert as a code without '#'.
                     int branch;
-                    if (!Int32.TryParse(id[1], out branch))
+                    if (!Int32.TryParse(id[1], out branch) || !Publ.LBranchId.Contains(branch))
                     {
                         await DisplayAlert("Caution", "Not Supported Barcode !", "Ok");
                         return;
                     }
                     Publ.branchid = branch;
                     Publ.branchname = "";
-                    // If no entry in LBranchId matches, branchname stays empty and thecusid and
-                    // branchproperty keep the values from the previous visit.
+                    // The id is one of LBranchId's, so the loop below finds its entry.
                     int n = Publ.LBranchId.Count;
                     for (int i = 0; i < n; i = i + 1)
                     {
@@ -117,7 +118,7 @@ namespace MyVisit
                     Publ.mycon.Open();
                 }
             }
-            catch(InvalidExpressionException er)
+            catch(MySqlException er)
             {
                 UserDialogs.Instance.HideLoading();
                 await DisplayAlert("Warning", er.Message, "Ok");

@@ -71,9 +71,9 @@ namespace MyVisit
             string tmpresault = "";
             var scan = new ZXing.Net.Mobile.Forms.ZXingScannerPage();
             await Navigation.PushAsync(scan);
-            // The handler is attached after the scanner page is pushed and is never detached, so
-            // one scan page may raise several results; each pops the page and runs the checks
-            // below.
+            // The first handler stops the camera at its first result, so one scan pops the page and
+            // runs the checks below once.
+            scan.OnScanResult += (resault) => scan.IsScanning = false;
             scan.OnScanResult += (resault) =>
             Device.BeginInvokeOnMainThread(async () =>
             {
@@ -104,10 +104,8 @@ namespace MyVisit
                 Publ.branchid = branch;
                 for (int i = 0; i < Class1.hiba.Count; i++)
                 {
-                    // Stored codes are already wrapped in quotes with doubled apostrophes, so the
-                    // raw scan is wrapped the same way before comparing; comparing the raw text
-                    // would never match and repeats would be accepted.
-                    if (Class1.hiba[i].thebar.Trim() == quoted(tmpbar.Trim()))
+                    // Stored codes are kept as scanned, so a repeat matches the raw scan.
+                    if (Class1.hiba[i].thebar.Trim() == tmpbar.Trim())
                     {
                         await DisplayAlert("caution", "This station already checked ....!", "Ok");
                         return;
@@ -124,29 +122,28 @@ namespace MyVisit
                     await getlatlong();
 
                 }
-                catch (ArgumentException ex)
+                catch (Exception ex)
                 {
                     await DisplayAlert("warning", "GPRS ERROR" + Environment.NewLine + ex.Message, "Ok");
 
                 }
 
                 bool answer = await DisplayAlert("", "Did You Change The BAIT...?", "Yes", "No");
-                // Stored with its quotes already included, like the other fields of the record.
-                var tmpbait = "'Old'";
+                var tmpbait = "Old";
                 if (answer)
                 {
-                    tmpbait = "'New'";
+                    tmpbait = "New";
                 }
                 Class1.hiba.Add(new HIBA()
                 {
-                    thebar = quoted(tmpbar),
+                    thebar = tmpbar,
                     branchid = Publ.branchid.ToString(),
                     gk = Publ.GK.ToString(),
-                    lati = "'" + Publ.lati + "'",
-                    longi = "'" + Publ.longi + "'",
-                    thedate = "'" + DateTime.Today.ToString("yyyy-MM-dd") + "'",
-                    thetime = "'" + DateTime.Now.ToString("HH:mm:ss") + "'",
-                    theuser = quoted(Publ.tusr),
+                    lati = Publ.lati,
+                    longi = Publ.longi,
+                    thedate = DateTime.Today.ToString("yyyy-MM-dd"),
+                    thetime = DateTime.Now.ToString("HH:mm:ss"),
+                    theuser = Publ.tusr,
                     bait = tmpbait
 
                 });
@@ -157,15 +154,6 @@ namespace MyVisit
                 txcounter.Text = Class1.hiba.Count.ToString();
             }
             );
-        }
-
-        /// <summary>
-        /// Wraps a value in single quotes and doubles any inner quote, so "O'Neil" becomes
-        /// "'O''Neil'"; null becomes "''".
-        /// </summary>
-        private static string quoted(string value)
-        {
-            return "'" + (value ?? "").Replace("'", "''") + "'";
         }
 
         void lstjob_Clicked(object sender, EventArgs e)

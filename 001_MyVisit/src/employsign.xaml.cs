@@ -18,6 +18,12 @@ namespace MyVisit
         async void cmdsave_Clicked(object sender, EventArgs e)
         {
             var ms = await PadView.GetImageStreamAsync(SignaturePad.Forms.SignatureImageFormat.Png);
+            // A blank pad gives no image.
+            if (ms == null)
+            {
+                await DisplayAlert("warning", "Signature is missing !", "ok");
+                return;
+            }
 
             var ms2 = (Stream)ms;
             var reader = new BinaryReader(ms);
@@ -26,22 +32,21 @@ namespace MyVisit
             reader.BaseStream.Position = 0;
             byte[] thepic = reader.ReadBytes((int) ms2.Length);
 
-            // A closed shared connection is replaced with a new one built from Publ.conn.
-            if (Publ.mycon.State == System.Data.ConnectionState.Closed)
-            {
-                Publ.mycon = new MySqlConnection(Publ.conn);
-                Publ.mycon.Open();
-            }
-
-            MySqlCommand myComm = new MySqlCommand("Update emploes Set sign= @sign where thename=@thename;", Publ.mycon);
-            myComm.Parameters.Add("@sign", MySqlDbType.Blob, (int)thepic.Length);
-            myComm.Parameters["@sign"].Value = (thepic);
-            // The name is trimmed so surrounding spaces do not stop the row match.
-            myComm.Parameters.AddWithValue("@thename", Publ.theuser.Trim());
-
-
             try
             {
+                // A closed shared connection is replaced with a new one built from Publ.conn.
+                if (Publ.mycon.State == System.Data.ConnectionState.Closed)
+                {
+                    Publ.mycon = new MySqlConnection(Publ.conn);
+                    Publ.mycon.Open();
+                }
+
+                MySqlCommand myComm = new MySqlCommand("Update emploes Set sign= @sign where thename=@thename;", Publ.mycon);
+                myComm.Parameters.Add("@sign", MySqlDbType.Blob, (int)thepic.Length);
+                myComm.Parameters["@sign"].Value = (thepic);
+                // The name is trimmed so surrounding spaces do not stop the row match.
+                myComm.Parameters.AddWithValue("@thename", Publ.theuser.Trim());
+
                 myComm.ExecuteNonQuery();
                 await DisplayAlert("Success", "Your Signature has been saved", "ok");
                 // Only a successful save leaves the page. On an error, the message is shown and

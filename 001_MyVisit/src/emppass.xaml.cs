@@ -32,21 +32,22 @@ namespace MyVisit
 				await DisplayAlert("Caution", "New Pass And Confirm Is Not Equal", "Ok");
 				return;
 			}
-			if (nnew.Text == "")
+			if (nnew.Text.Trim() == "")
 			{
 				await DisplayAlert("Caution", "New Pass is Empty ...! " + Environment.NewLine + "Password can not be Empty ", "Ok");
 				return;
 			}
-			if (Publ.mycon.State == System.Data.ConnectionState.Closed)
-			{
-				Publ.mycon.Open();
-			}
 			try
 			{
+				if (Publ.mycon.State == System.Data.ConnectionState.Closed)
+				{
+					Publ.mycon.Open();
+				}
 				var command = new MySql.Data.MySqlClient.MySqlCommand("Update emploes  Set thepass=@thepass Where thename=@thename", Publ.mycon);
 				command.Parameters.AddWithValue("@thepass", nnew.Text.Trim());
 				command.Parameters.AddWithValue("@thename", Publ.theuser.Trim());
 				command.ExecuteNonQuery();
+				Publ.tpass = nnew.Text.Trim();
 				await DisplayAlert("Success", "The Password Changed Successfuly", "Ok");
 				await Navigation.PopAsync();
 			}

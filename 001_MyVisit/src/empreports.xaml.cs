@@ -109,9 +109,9 @@ namespace MyVisit
             }
             else
             {
-                if (Class1.hiba[indx].bait.Trim() == "'New'")
-                    Class1.hiba[indx].bait = "'Old'";
-                else Class1.hiba[indx].bait = "'New'";
+                if (Class1.hiba[indx].bait.Trim() == "New")
+                    Class1.hiba[indx].bait = "Old";
+                else Class1.hiba[indx].bait = "New";
 
                 List<HIBA> mydd = new List<HIBA>();
                 mydd.Add(new HIBA()
@@ -184,22 +184,22 @@ namespace MyVisit
             
             int gy = 0;
 
-            if (seleb.ExecuteScalar() == null)
-            {
-                await DisplayAlert("caution", "No Ready Report  For this Action ! Ask Your Supervisor For This", "Ok");
-                UserDialogs.Instance.HideLoading();
-                return;
-            }
-
-            if (seleb.ExecuteScalar().ToString() == "")
-            {
-                await DisplayAlert("caution", "No Ready Report  For this Action ! Ask Your Supervisor For This", "Ok");
-                UserDialogs.Instance.HideLoading();
-                return;
-            }
-
             try
             {
+                if (seleb.ExecuteScalar() == null)
+                {
+                    await DisplayAlert("caution", "No Ready Report  For this Action ! Ask Your Supervisor For This", "Ok");
+                    UserDialogs.Instance.HideLoading();
+                    return;
+                }
+
+                if (seleb.ExecuteScalar().ToString() == "")
+                {
+                    await DisplayAlert("caution", "No Ready Report  For this Action ! Ask Your Supervisor For This", "Ok");
+                    UserDialogs.Instance.HideLoading();
+                    return;
+                }
+
                 gy = int.Parse(seleb.ExecuteScalar().ToString());
             }
             catch (Exception ex)
@@ -226,7 +226,16 @@ namespace MyVisit
                 {
                     if (Class1.hiba[i].done != "ok")
                     {
-                        MySqlCommand x = new MySqlCommand("insert into secbar (thebar,branchid,thedate,thetime,gk,lati,longi,theuser,bait) values(" + Class1.hiba[i].thebar.Trim() + "," + (Class1.hiba[i].branchid) + "," + (Class1.hiba[i].thedate) + "," + (Class1.hiba[i].thetime) + "," + Publ.GK.ToString() + "," + (Class1.hiba[i].lati) + "," + (Class1.hiba[i].longi) + "," + (Class1.hiba[i].theuser) + "," + (Class1.hiba[i].bait) + ")", Publ.mycon);
+                        MySqlCommand x = new MySqlCommand("insert into secbar (thebar,branchid,thedate,thetime,gk,lati,longi,theuser,bait) values(@thebar,@branchid,@thedate,@thetime,@gk,@lati,@longi,@theuser,@bait)", Publ.mycon);
+                        x.Parameters.AddWithValue("@thebar", Class1.hiba[i].thebar.Trim());
+                        x.Parameters.AddWithValue("@branchid", Class1.hiba[i].branchid);
+                        x.Parameters.AddWithValue("@thedate", Class1.hiba[i].thedate);
+                        x.Parameters.AddWithValue("@thetime", Class1.hiba[i].thetime);
+                        x.Parameters.AddWithValue("@gk", Publ.GK);
+                        x.Parameters.AddWithValue("@lati", Class1.hiba[i].lati);
+                        x.Parameters.AddWithValue("@longi", Class1.hiba[i].longi);
+                        x.Parameters.AddWithValue("@theuser", Class1.hiba[i].theuser);
+                        x.Parameters.AddWithValue("@bait", Class1.hiba[i].bait);
                         x.ExecuteNonQuery();
 
                         Class1.hiba[i].done = "ok";

@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
-using MySqlConnector;
 using Plugin.Geolocator;
 using Plugin.Geolocator.Abstractions;
 using Xamarin.Essentials;
@@ -94,6 +93,8 @@ namespace MyVisit
 			await Navigation.PushAsync(scan);
 			scan.OnScanResult += (resault) =>
 			{
+				// Stops the camera at its first result, so one code is handled once.
+				scan.IsScanning = false;
 				Device.BeginInvokeOnMainThread(async () =>
 				{
 
@@ -127,10 +128,9 @@ namespace MyVisit
 					Publ.branchid = branch;
 					for (int gk = 0; gk < Class1.hiba.Count; gk++)
 					{
-						// The duplicate check compares quoted, escaped forms on both sides, so a
-						// station already queued in this session is rejected before any GPS or
+						// A station already queued in this session is rejected before any GPS or
 						// bait prompt.
-						if (Class1.hiba[gk].thebar.Trim() == Quote(tmpbar.Trim()))
+						if (Class1.hiba[gk].thebar.Trim() == tmpbar.Trim())
 						{
 							await DisplayAlert("caution", "This station already checked ....!", "Ok");
 							return;
@@ -144,34 +144,33 @@ namespace MyVisit
 						Publ.longi = "0";
 						await Getlatlong();
 					}
-					catch(ArgumentException ex)
+					catch(Exception ex)
 					{
-						// Only ArgumentException is caught here; any other failure from Getlatlong
-						// escapes the handler.
+						// A failed or timed-out fix is reported, and the station keeps the zeros.
 						await DisplayAlert("warning", "GPRS ERROR"+Environment.NewLine+ex.Message, "Ok");
 					}
 					bool yesnot=await DisplayAlert("", "Did You Change The BAIT...?", "Yes", "No");
-					string baitstatus = "'Old'";
+					string baitstatus = "Old";
 					if (yesnot)
 					{
-						baitstatus = "'New'";
+						baitstatus = "New";
 					}
 					DateTime wh = Publ.getserverdate();
 					string mydate = wh.ToString("yyyy-MM-dd");
 					string Mytime = wh.ToString("hh:mm:ss tt");
 
-					// Every text field is stored already wrapped in single quotes, ready to drop
-					// into SQL; branchid and gk go in unquoted as numbers.
+					// Every field is kept as plain text; empreports hands each to its insert as a
+					// parameter.
 					Class1.hiba.Add(new HIBA
 					{
-						thebar = Quote(tmpbar),
+						thebar = tmpbar,
 						branchid = Publ.branchid.ToString(),
 						gk = Publ.GK.ToString(),
-						lati = "'" + Publ.lati + "'",
-						longi = "'" + Publ.longi + "'",
-						thedate = "'" + mydate + "'",
-						thetime = "'" + Mytime + "'",
-						theuser = Quote(Publ.tusr),
+						lati = Publ.lati,
+						longi = Publ.longi,
+						thedate = mydate,
+						thetime = Mytime,
+						theuser = Publ.tusr,
 						bait= baitstatus
 					});
 				});
@@ -180,11 +179,6 @@ namespace MyVisit
 
 
 		}
-		private static string Quote(string value)
-		{
-			return "'" + MySqlHelper.EscapeString(value ?? "") + "'";
-		}
-
 		private async Task Getlatlong()
 		{
 			var locator = CrossGeolocator.Current;

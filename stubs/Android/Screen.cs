@@ -200,7 +200,7 @@ namespace Android.App
                     if (Top is ZXingScannerPage scanner) scanner.Scan(rest); else output.WriteLine("no scanner on top");
                     break;
                 case "gps":
-                    CrossGeolocator.Current.Last = new Position
+                    CrossGeolocator.Current.Last = words[1] == "off" ? null : new Position
                     {
                         Latitude = double.Parse(words[1], CultureInfo.InvariantCulture),
                         Longitude = double.Parse(argument, CultureInfo.InvariantCulture)

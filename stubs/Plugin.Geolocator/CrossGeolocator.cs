@@ -1,4 +1,5 @@
-// Stand-in for Xam.Plugin.Geolocator (not served here). GPS stand-in: it reports the position last given with the screen's `gps` command.
+// Stand-in for Xam.Plugin.Geolocator (not served here). GPS stand-in: it reports the position last given with the screen's `gps` command;
+// after `gps off` there is no fix, and the wait for one times out.
 using System;
 using System.Threading;
 using System.Threading.Tasks;
@@ -14,6 +15,8 @@ namespace Plugin.Geolocator
 
         public Task<Position> GetPositionAsync(TimeSpan? timeout = null, CancellationToken? token = null, bool includeHeading = false)
         {
+            if (Last == null)
+                throw new TaskCanceledException("No position within " + timeout);
             return Task.FromResult(Last);
         }
     }

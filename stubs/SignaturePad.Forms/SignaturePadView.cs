@@ -1,5 +1,5 @@
 // Stand-in for Xamarin.Controls.SignaturePad.Forms (not served here). Touch stand-in: the screen's `draw` command adds a stroke;
-// GetImageStreamAsync gives a real PNG of the strokes over the background, encoded by StbImageWriteSharp.
+// GetImageStreamAsync gives a real PNG of the strokes over the background, encoded by StbImageWriteSharp, and null for a blank pad.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,6 +19,8 @@ namespace SignaturePad.Forms
 
         public Task<Stream> GetImageStreamAsync(SignatureImageFormat format)
         {
+            if (Strokes.Count == 0)
+                return Task.FromResult<Stream>(null);
             int w = (int)Math.Max(WidthRequest, 1), h = (int)Math.Max(HeightRequest, 1);
             var pixels = new byte[w * h * 4];
             for (int i = 0; i < w * h; i++)
