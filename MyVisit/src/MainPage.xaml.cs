@@ -21,7 +21,7 @@ namespace MyVisit
 			pass.Text = "";
 
 			Publ.myver = Xamarin.Essentials.VersionTracking.CurrentVersion.ToString();
-			Class1.hiba = new List<HIBA>();
+			Lists.hiba = new List<HIBA>();
 		}
 
 		private void Loginer_Clicked(object sender, EventArgs e)

@@ -27,20 +27,20 @@ namespace MyVisit
         }
 
         /// <summary>
-        /// Fills the three Class1 lists from the cide table by kind: "m" rows go to cidemlA, "k" to
-        /// cidekgA, "q" to cideqnA. Other kinds are skipped. The lists are emptied first, so
-        /// building this page again fills them afresh.
+        /// Fills the three pesticide lists in Lists from the cide table by kind: "m" rows go to
+        /// cidemlA, "k" to cidekgA, "q" to cideqnA. Other kinds are skipped. The lists are emptied
+        /// first, so building this page again fills them afresh.
         /// </summary>
         public async void getcides()
         {
-            Class1.cidemlA.Clear();
-            Class1.cidekgA.Clear();
-            Class1.cideqnA.Clear();
+            Lists.cidemlA.Clear();
+            Lists.cidekgA.Clear();
+            Lists.cideqnA.Clear();
             // Each list gets an empty entry ahead of the database names, so the entry is there
             // even when the query fails or returns no rows.
-            Class1.cidemlA.Add("");
-            Class1.cidekgA.Add("");
-            Class1.cideqnA.Add("");
+            Lists.cidemlA.Add("");
+            Lists.cidekgA.Add("");
+            Lists.cideqnA.Add("");
             try
             {                
                 // A failure to open the connection gets the alert below too.
@@ -56,15 +56,15 @@ namespace MyVisit
                     {
                         if (Datacide["kind"].ToString().Trim() == "m")
                         {
-                            Class1.cidemlA.Add(Datacide["thename"].ToString().Trim());
+                            Lists.cidemlA.Add(Datacide["thename"].ToString().Trim());
                         }
                         if (Datacide["kind"].ToString().Trim() == "k")
                         {
-                            Class1.cidekgA.Add(Datacide["thename"].ToString().Trim());
+                            Lists.cidekgA.Add(Datacide["thename"].ToString().Trim());
                         }
                         if (Datacide["kind"].ToString().Trim() == "q")
                         {
-                            Class1.cideqnA.Add(Datacide["thename"].ToString().Trim());
+                            Lists.cideqnA.Add(Datacide["thename"].ToString().Trim());
                         }
 
 

@@ -102,10 +102,10 @@ namespace MyVisit
                     return;
                 }
                 Publ.branchid = branch;
-                for (int i = 0; i < Class1.hiba.Count; i++)
+                for (int i = 0; i < Lists.hiba.Count; i++)
                 {
                     // Stored codes are kept as scanned, so a repeat matches the raw scan.
-                    if (Class1.hiba[i].thebar.Trim() == tmpbar.Trim())
+                    if (Lists.hiba[i].thebar.Trim() == tmpbar.Trim())
                     {
                         await DisplayAlert("caution", "This station already checked ....!", "Ok");
                         return;
@@ -134,7 +134,7 @@ namespace MyVisit
                 {
                     tmpbait = "New";
                 }
-                Class1.hiba.Add(new HIBA()
+                Lists.hiba.Add(new HIBA()
                 {
                     thebar = tmpbar,
                     branchid = Publ.branchid.ToString(),
@@ -151,7 +151,7 @@ namespace MyVisit
 
 
                 // The counter shows the size of the shared list, not a count kept on this page.
-                txcounter.Text = Class1.hiba.Count.ToString();
+                txcounter.Text = Lists.hiba.Count.ToString();
             }
             );
         }

@@ -42,13 +42,13 @@ namespace MyVisit
           
 
 
-            for (int i = 0; i < Class1.hiba.Count; i++)
+            for (int i = 0; i < Lists.hiba.Count; i++)
             {
                 mydd.Add(new HIBA()
                 {
-                    thedate = Class1.hiba[i].thedate.Trim(),
-                    thetime = Class1.hiba[i].thetime.Trim(),
-                    bait = Class1.hiba[i].bait.Trim(),
+                    thedate = Lists.hiba[i].thedate.Trim(),
+                    thetime = Lists.hiba[i].thetime.Trim(),
+                    bait = Lists.hiba[i].bait.Trim(),
                     backc="White",
                     txc="Black"
                 });
@@ -102,16 +102,16 @@ namespace MyVisit
             int indx = e.SelectedItemIndex - 1;
             if (indx < 0) return;
 
-            bool ans = await DisplayAlert("this station is a " + Class1.hiba[indx].bait.Trim() +" One", "Do you want To change it ....?", "Yes", "No");
+            bool ans = await DisplayAlert("this station is a " + Lists.hiba[indx].bait.Trim() +" One", "Do you want To change it ....?", "Yes", "No");
             if (!ans)
             {
                 return;
             }
             else
             {
-                if (Class1.hiba[indx].bait.Trim() == "New")
-                    Class1.hiba[indx].bait = "Old";
-                else Class1.hiba[indx].bait = "New";
+                if (Lists.hiba[indx].bait.Trim() == "New")
+                    Lists.hiba[indx].bait = "Old";
+                else Lists.hiba[indx].bait = "New";
 
                 List<HIBA> mydd = new List<HIBA>();
                 mydd.Add(new HIBA()
@@ -125,13 +125,13 @@ namespace MyVisit
 
 
 
-                for (int i = 0; i < Class1.hiba.Count; i++)
+                for (int i = 0; i < Lists.hiba.Count; i++)
                 {
                     mydd.Add(new HIBA()
                     {
-                        thedate = Class1.hiba[i].thedate.Trim(),
-                        thetime = Class1.hiba[i].thetime.Trim(),
-                        bait = Class1.hiba[i].bait.Trim(),
+                        thedate = Lists.hiba[i].thedate.Trim(),
+                        thetime = Lists.hiba[i].thetime.Trim(),
+                        bait = Lists.hiba[i].bait.Trim(),
                         backc = "White",
                         txc = "Black"
                     });
@@ -156,7 +156,7 @@ namespace MyVisit
             await Task.Delay(200);
 
 
-            int a = Class1.hiba.Count;
+            int a = Lists.hiba.Count;
 
             if (a < 1)
             {
@@ -224,21 +224,21 @@ namespace MyVisit
             {
                 try
                 {
-                    if (Class1.hiba[i].done != "ok")
+                    if (Lists.hiba[i].done != "ok")
                     {
                         MySqlCommand x = new MySqlCommand("insert into secbar (thebar,branchid,thedate,thetime,gk,lati,longi,theuser,bait) values(@thebar,@branchid,@thedate,@thetime,@gk,@lati,@longi,@theuser,@bait)", Publ.mycon);
-                        x.Parameters.AddWithValue("@thebar", Class1.hiba[i].thebar.Trim());
-                        x.Parameters.AddWithValue("@branchid", Class1.hiba[i].branchid);
-                        x.Parameters.AddWithValue("@thedate", Class1.hiba[i].thedate);
-                        x.Parameters.AddWithValue("@thetime", Class1.hiba[i].thetime);
+                        x.Parameters.AddWithValue("@thebar", Lists.hiba[i].thebar.Trim());
+                        x.Parameters.AddWithValue("@branchid", Lists.hiba[i].branchid);
+                        x.Parameters.AddWithValue("@thedate", Lists.hiba[i].thedate);
+                        x.Parameters.AddWithValue("@thetime", Lists.hiba[i].thetime);
                         x.Parameters.AddWithValue("@gk", Publ.GK);
-                        x.Parameters.AddWithValue("@lati", Class1.hiba[i].lati);
-                        x.Parameters.AddWithValue("@longi", Class1.hiba[i].longi);
-                        x.Parameters.AddWithValue("@theuser", Class1.hiba[i].theuser);
-                        x.Parameters.AddWithValue("@bait", Class1.hiba[i].bait);
+                        x.Parameters.AddWithValue("@lati", Lists.hiba[i].lati);
+                        x.Parameters.AddWithValue("@longi", Lists.hiba[i].longi);
+                        x.Parameters.AddWithValue("@theuser", Lists.hiba[i].theuser);
+                        x.Parameters.AddWithValue("@bait", Lists.hiba[i].bait);
                         x.ExecuteNonQuery();
 
-                        Class1.hiba[i].done = "ok";
+                        Lists.hiba[i].done = "ok";
                     }
                 }
                 catch (Exception ex)
@@ -254,7 +254,7 @@ namespace MyVisit
 
             for (int i = 0; i < a; i++)
             {
-                Class1.hiba.Remove(Class1.hiba.FirstOrDefault(h => h.done == "ok"));
+                Lists.hiba.Remove(Lists.hiba.FirstOrDefault(h => h.done == "ok"));
             }
 
 

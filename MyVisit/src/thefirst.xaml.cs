@@ -68,8 +68,8 @@ namespace MyVisit
 		private async void Cexit_Clicked(object sender, EventArgs e)
 		{
 
-			// Exit asks for confirmation only while unsaved visits remain queued in Class1.hiba.
-			if (Class1.hiba.Count > 0)
+			// Exit asks for confirmation only while unsaved visits remain queued in Lists.hiba.
+			if (Lists.hiba.Count > 0)
 			{
 				if (
 				await DisplayAlert(
@@ -126,11 +126,11 @@ namespace MyVisit
 						return;
 					}
 					Publ.branchid = branch;
-					for (int gk = 0; gk < Class1.hiba.Count; gk++)
+					for (int gk = 0; gk < Lists.hiba.Count; gk++)
 					{
 						// A station already queued in this session is rejected before any GPS or
 						// bait prompt.
-						if (Class1.hiba[gk].thebar.Trim() == tmpbar.Trim())
+						if (Lists.hiba[gk].thebar.Trim() == tmpbar.Trim())
 						{
 							await DisplayAlert("caution", "This station already checked ....!", "Ok");
 							return;
@@ -161,7 +161,7 @@ namespace MyVisit
 
 					// Every field is kept as plain text; empreports hands each to its insert as a
 					// parameter.
-					Class1.hiba.Add(new HIBA
+					Lists.hiba.Add(new HIBA
 					{
 						thebar = tmpbar,
 						branchid = Publ.branchid.ToString(),

@@ -19,9 +19,9 @@ namespace MyVisit
             cmbtow.ItemsSource = Publ.TheinfestationLevel;
             cmbthree.ItemsSource = Publ.TheHygieneStandrd;
             cmbfour.ItemsSource = Publ.ThePreparationStatus;
-            tx26l.ItemsSource = tx28l.ItemsSource = Class1.cidemlA;
-            tx26g.ItemsSource = tx28g.ItemsSource = Class1.cidekgA;
-            tx26p.ItemsSource = tx28p.ItemsSource = Class1.cideqnA;
+            tx26l.ItemsSource = tx28l.ItemsSource = Lists.cidemlA;
+            tx26g.ItemsSource = tx28g.ItemsSource = Lists.cidekgA;
+            tx26p.ItemsSource = tx28p.ItemsSource = Lists.cideqnA;
             lst.ItemsSource = Publ.repodet1a;
             lst2.ItemsSource = Publ.repodet2a;
             BindingContext = this;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace MyVisit
 {
-    public class Class1
+    public class Lists
     {
        /// <summary>
        /// hiba has no initializer and is null until assigned, unlike the three lists below, which
