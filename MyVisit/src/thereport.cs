@@ -112,7 +112,7 @@ namespace MyVisit
     /// <summary>
     /// Builds a row of lst: a CheckBox bound to chk beside a Label bound to details.
     /// </summary>
-    class ak
+    class DetailsRow
     {
         public thereport root;
         public object[] parentValues;
@@ -133,9 +133,9 @@ namespace MyVisit
     }
 
     /// <summary>
-    /// Builds a row of lst2, as ak does for lst.
+    /// Builds a row of lst2, as DetailsRow does for lst.
     /// </summary>
-    class al : ak
+    class RecommendationsRow : DetailsRow
     {
     }
 }

@@ -197,7 +197,7 @@ namespace MyVisit
             page.Children.Add(Line(Color.Black));
             lst = new ListView { HasUnevenRows = false };
             lst.ItemSelected += lst_ItemSelected;
-            ak detailsLoader = new ak();
+            DetailsRow detailsLoader = new DetailsRow();
             detailsLoader.root = this;
             DataTemplate detailsTemplate = new DataTemplate(detailsLoader.LoadDataTemplate);
             detailsLoader.parentValues = new object[] { detailsTemplate, lst, page, outer, scroll, this };
@@ -209,7 +209,7 @@ namespace MyVisit
             page.Children.Add(Line(Color.Black));
             lst2 = new ListView { HasUnevenRows = false };
             lst2.ItemSelected += lst2_ItemSelected;
-            al recommendationsLoader = new al();
+            RecommendationsRow recommendationsLoader = new RecommendationsRow();
             recommendationsLoader.root = this;
             DataTemplate recommendationsTemplate = new DataTemplate(recommendationsLoader.LoadDataTemplate);
             recommendationsLoader.parentValues = new object[] { recommendationsTemplate, lst2, page, outer, scroll, this };
