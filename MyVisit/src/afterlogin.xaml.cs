@@ -50,7 +50,7 @@ namespace MyVisit
                 }
                 MySqlCommand mys = new MySqlCommand("Select * from cide", Publ.mycon);
                 MySqlDataReader Datacide = mys.ExecuteReader();
-                if (Datacide.HasRows == true)
+                if (Datacide.HasRows)
                 {
                     while (Datacide.Read())
                     {

@@ -15,7 +15,6 @@ namespace MyVisit
         public basicbar()
         {
             InitializeComponent();
-            int nn = Publ.TheCustomernames.Count;
             cmbcus.ItemsSource = Publ.LPropert;
         }
         async void mbar_Clicked(object sender, EventArgs e)
@@ -41,7 +40,7 @@ namespace MyVisit
                         await DisplayAlert("Caution", "Not Supported Barcode !", "Ok");
                         return;
                     }
-                    string[] id = tmpresault.ToString().Split('#');
+                    string[] id = tmpresault.Split('#');
                     if(id.Length < 2)
                     {
                         await DisplayAlert("Caution", "Not Supported Barcode !", "Ok");
@@ -132,7 +131,7 @@ namespace MyVisit
             for (int i = 0; i < n; i = i + 1)
             {
                 // The first matching entry starts the visit, as in mbar_Clicked.
-                if (Publ.LPropert[i].ToString().Trim() == cmbcus.SelectedItem.ToString().Trim())
+                if (Publ.LPropert[i].Trim() == cmbcus.SelectedItem.ToString().Trim())
                 {
                     Publ.thecusid = Publ.CustomerID[i];
                     Publ.branchid = Publ.LBranchId[i];

@@ -79,7 +79,7 @@ namespace MyVisit
             {
                 await Navigation.PopAsync();
                 tmpresault = resault.ToString();
-                splt = tmpresault.ToString().Split('#');
+                splt = tmpresault.Split('#');
                 if (splt.Length < 2)
                 {
                     await DisplayAlert("Caution", "Not Supported Barcode !", "Ok");

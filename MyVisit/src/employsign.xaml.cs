@@ -25,12 +25,11 @@ namespace MyVisit
                 return;
             }
 
-            var ms2 = (Stream)ms;
             var reader = new BinaryReader(ms);
             // Rewind to the start so ReadBytes copies the whole PNG, using the stream length as
             // the byte count.
             reader.BaseStream.Position = 0;
-            byte[] thepic = reader.ReadBytes((int) ms2.Length);
+            byte[] thepic = reader.ReadBytes((int) ms.Length);
 
             try
             {
@@ -42,8 +41,8 @@ namespace MyVisit
                 }
 
                 MySqlCommand myComm = new MySqlCommand("Update emploes Set sign= @sign where thename=@thename;", Publ.mycon);
-                myComm.Parameters.Add("@sign", MySqlDbType.Blob, (int)thepic.Length);
-                myComm.Parameters["@sign"].Value = (thepic);
+                myComm.Parameters.Add("@sign", MySqlDbType.Blob, thepic.Length);
+                myComm.Parameters["@sign"].Value = thepic;
                 // The name is trimmed so surrounding spaces do not stop the row match.
                 myComm.Parameters.AddWithValue("@thename", Publ.theuser.Trim());
 

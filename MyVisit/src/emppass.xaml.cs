@@ -53,7 +53,7 @@ namespace MyVisit
 			}
 			catch (Exception ex)
 			{
-				await DisplayAlert("Caution", ex.Message.ToString(), "Ok");
+				await DisplayAlert("Caution", ex.Message, "Ok");
 			}
 		}
 

@@ -58,8 +58,8 @@ namespace MyVisit
             lst.ItemsSource = null;
             lst.ItemsSource = mydd;
 
-            int asd = mydd.Count - 1;
-            lbl.Text = " Stations Count : " + asd.ToString();
+            int count = mydd.Count - 1;
+            lbl.Text = " Stations Count : " + count.ToString();
         }
 
         public void getdata()
@@ -141,8 +141,8 @@ namespace MyVisit
                 lst.ItemsSource = null;
                 lst.ItemsSource = mydd;
 
-                int asd = mydd.Count - 1;
-                lbl.Text = " Stations Count : " + asd.ToString();
+                int count = mydd.Count - 1;
+                lbl.Text = " Stations Count : " + count.ToString();
 
             }
 
@@ -204,7 +204,7 @@ namespace MyVisit
             }
             catch (Exception ex)
             {
-                await DisplayAlert("caution", ex.Message.ToString(), "Ok");
+                await DisplayAlert("caution", ex.Message, "Ok");
                 UserDialogs.Instance.HideLoading();
                 return;
             }
@@ -243,7 +243,7 @@ namespace MyVisit
                 }
                 catch (Exception ex)
                 {
-                    await DisplayAlert("warning", ex.Message.ToString(), "Ok");
+                    await DisplayAlert("warning", ex.Message, "Ok");
                     UserDialogs.Instance.HideLoading();
                     return;
                 }

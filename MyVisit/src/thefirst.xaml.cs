@@ -103,7 +103,7 @@ namespace MyVisit
 					// over this page.
 					await Navigation.PopAsync();
 					tmpresault = resault.ToString();
-					splt = tmpresault.ToString().Split('#');
+					splt = tmpresault.Split('#');
 					if (splt.Length < 2)
 					{
 						await DisplayAlert("Caution", "Not Supported Barcode !", "Ok");
@@ -184,7 +184,7 @@ namespace MyVisit
 			var locator = CrossGeolocator.Current;
 			locator.DesiredAccuracy = 10;
 			// Waits at most five seconds for a fix, asking for 10 m accuracy.
-			var position = await locator.GetPositionAsync(TimeSpan.FromSeconds(5), null, false);
+			var position = await locator.GetPositionAsync(TimeSpan.FromSeconds(5));
 			Publ.lati = position.Latitude.ToString();
 			Publ.longi = position.Longitude.ToString();
 		}
